@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DamageManager : MonoBehaviour {
+	public int HP;
+	public int HPmax;
+	public ParticleSystem OnFireParticle;
+}
