@@ -126,7 +126,7 @@ namespace UnityEngine {
 
 		public void LookAt(Vector3 point) {
 			Vector3 d = point - position;
-			rotation = Quaternion.Euler(MathF.Atan2(-d.y, MathF.Sqrt(d.x * d.x + d.z * d.z)) / Mathf.Deg2Rad, MathF.Atan2(d.x, d.z) / Mathf.Deg2Rad, 0);
+			rotation = Quaternion.Euler(Degrees(MathF.Atan2(-d.y, MathF.Sqrt(d.x * d.x + d.z * d.z))), Degrees(MathF.Atan2(d.x, d.z)), 0);
 		}
 	}
 
