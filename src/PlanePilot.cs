@@ -220,8 +220,8 @@ public WeaponController WeaponControl;
     // Level 1 completes once within 1000 units of VALLEY_L. rated stops it from firing twice.
     if (level == 1 && !rated && Vector3.Distance(transform.position, cruiser.position) < 1000)
     {
-      ScreenManager s = GameObject.Find("ScreenManager").GetComponent<ScreenManager>();
-      s.LevelCompleted();
+      ScreenManager screenManager = GameObject.Find("ScreenManager").GetComponent<ScreenManager>();
+      screenManager.LevelCompleted();
       GameUI gameui = (GameUI)FindObjectOfType(typeof(GameUI));
       if (gameui)
       {
@@ -230,16 +230,16 @@ public WeaponController WeaponControl;
       rated = true;
     }
     // If no listed camera is enabled, this object's own camera and listener are turned on.
-    bool flag = false;
+    bool anyCameraOn = false;
     for (int i = 0; i < Cameras.Length; i++)
     {
       if (Cameras[i] && Cameras[i].camera.enabled)
       {
-        flag = true;
+        anyCameraOn = true;
         break;
       }
     }
-    if (!flag)
+    if (!anyCameraOn)
     {
       camera.enabled = true;
       if (gameObject.GetComponent<AudioListener>()) { gameObject.GetComponent<AudioListener>().enabled = true; }

@@ -15,26 +15,26 @@ public class SettingScript : MonoBehaviour
 	
 		// These keys are shared with PlanePilot.LoadValues, which adds 0.5 to the stored
 		// sensitivity.
-		float soundOn = PlayerPrefs.GetFloat ("sensitivity");
+		float sensitivityValue = PlayerPrefs.GetFloat ("sensitivity");
 	
 		int swap = PlayerPrefs.GetInt ("swap");
 		bool tilt = PlayerPrefs.GetInt ("tilt") == 1 ? true : false;
-		Debug.Log ("retrieving values sensitivity " + soundOn + " swap " + swap);
+		Debug.Log ("retrieving values sensitivity " + sensitivityValue + " swap " + swap);
 	
-		sensitivity.value = soundOn;
+		sensitivity.value = sensitivityValue;
 		toggle.isOn = swap == 1;
 		tiltToggle.isOn = tilt;
 	}
 	public void SetValues()
 	{
 
-			float sound = sensitivity.value;
+			float sensitivityValue = sensitivity.value;
 		bool swap = toggle.isOn;
 		bool tilt = tiltToggle.isOn;
-		PlayerPrefs.SetFloat ("sensitivity", sound);
+		PlayerPrefs.SetFloat ("sensitivity", sensitivityValue);
 			PlayerPrefs.SetInt ("swap", swap ? 1 : 0);
 			PlayerPrefs.SetInt ("tilt", tilt ? 1 : 0);
-			Debug.Log ("updating values sensitivity " + sound + " swap " + swap);
+			Debug.Log ("updating values sensitivity " + sensitivityValue + " swap " + swap);
 			// After saving, this panel is hidden and MenuPanel is shown through their animators.
 			this.GetComponent<Animator> ().SetBool ("PanelActive", false);
 			GameObject.Find ("MenuPanel").GetComponent<Animator> ().SetBool ("PanelActive", true);
