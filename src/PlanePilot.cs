@@ -65,7 +65,7 @@ public WeaponController WeaponControl;
      // A stored value of 0, which is also the result when nothing is saved, gives 0.5.
      sensitivity = PlayerPrefs.GetFloat("sensitivity") + 0.5f;
     
-     usetilt = PlayerPrefs.GetInt("tilt") == 1 ? true : false;
+     usetilt = PlayerPrefs.GetInt("tilt") == 1;
   
       int swap = PlayerPrefs.GetInt("swap");
      if (swap == 1)

@@ -18,7 +18,7 @@ public class SettingScript : MonoBehaviour
 		float sensitivityValue = PlayerPrefs.GetFloat ("sensitivity");
 	
 		int swap = PlayerPrefs.GetInt ("swap");
-		bool tilt = PlayerPrefs.GetInt ("tilt") == 1 ? true : false;
+		bool tilt = PlayerPrefs.GetInt ("tilt") == 1;
 		Debug.Log ("retrieving values sensitivity " + sensitivityValue + " swap " + swap);
 	
 		sensitivity.value = sensitivityValue;
