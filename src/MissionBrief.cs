@@ -11,10 +11,9 @@ public class MissionBrief : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		timer = showtime;
-		int currentlevel = 1;
 		
-		// A missing key reads as 0, which replaces the default of 1.
-		currentlevel = PlayerPrefs.GetInt("currentlevel");
+		// A missing key reads as 0.
+		int currentlevel = PlayerPrefs.GetInt("currentlevel");
 		title.text = "Mission "+currentlevel;
 		// Values outside 1 to 10 keep whatever text the scene set.
 		switch(currentlevel) {

@@ -5,10 +5,7 @@ public class MissionScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		int currentlevel = 1;
-		int openlevel = 1;
-		currentlevel = PlayerPrefs.GetInt("currentlevel");
-		openlevel = PlayerPrefs.GetInt("openlevel");
+		int openlevel = PlayerPrefs.GetInt("openlevel");
 		
 		for(int i = 1; i <= 8;i++) {
 			// Unlocks levels 1 to openlevel+1; openlevel 2 unlocks 1 to 3.
